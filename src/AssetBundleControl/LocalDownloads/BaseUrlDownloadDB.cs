@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace AssetBundleControl.LocalDownloads
+{
+    public abstract class BaseUrlDownloadDB : ScriptableObject
+    {
+        public abstract List<string> UrlsToDownload();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+namespace AssetBundleControl.LocalDownloads
+{
+    public class LoadSceneController : MonoBehaviour
+    {
+    }
+}
