@@ -1,4 +1,5 @@
 using UnityEngine.Networking;
+using Utils;
 
 namespace AssetBundleControl.AssetBundlePathChecker
 {
@@ -11,5 +12,9 @@ namespace AssetBundleControl.AssetBundlePathChecker
             this.assetBundleUri = assetBundleUri;
         }
 
+        public bool Check()
+        {
+            return HttpRequestUtils.CheckIfRemoteFileExists(assetBundleUri);
+        }
     }
 }

@@ -2,7 +2,6 @@ using Abstraction;
 using Environment.ImageSources;
 using System;
 using UnityEngine;
-using Environment.ImageSources.Sources;
 
 namespace AssetBundleControl.Old
 {

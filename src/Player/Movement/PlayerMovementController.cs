@@ -128,7 +128,8 @@ namespace Player.Movement {
 
         private bool CanJump() {
             // With a cooldown of 0.2 s, a jump at t=1.0 blocks the next one until t=1.2.
-            return IsGrounded && Time.time - LastJumpTime >= jumpCooldown;
+            // The kill handler disables this controller, and a disabled one no longer jumps.
+            return enabled && IsGrounded && Time.time - LastJumpTime >= jumpCooldown;
         }
 
         private void PerformJump() {

@@ -1,3 +1,4 @@
+using Assets.Scripts.Utils;
 using LevelManagement;
 using LevelManagement.LevelStory;
 using TMPro;

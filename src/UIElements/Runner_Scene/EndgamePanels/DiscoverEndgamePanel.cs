@@ -1,4 +1,3 @@
-using Assets.Scripts.Levels.Progression;
 using LevelManagement.LevelPicker;
 using Scoring.LevelScorerControllers;
 using TMPro;

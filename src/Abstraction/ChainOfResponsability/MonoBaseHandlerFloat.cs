@@ -1,0 +1,6 @@
+namespace Abstraction.ChainOfResponsability
+{
+    public abstract class MonoBaseHandlerFloat : MonoBaseHandler<float>
+    {
+    }
+}

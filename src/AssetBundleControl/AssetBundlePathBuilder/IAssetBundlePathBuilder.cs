@@ -1,0 +1,7 @@
+namespace AssetBundleControl.AssetBundlePathBuilder
+{
+    public interface IAssetBundlePathBuilder
+    {
+        string GetPath(string assetBundlePath);
+    }
+}

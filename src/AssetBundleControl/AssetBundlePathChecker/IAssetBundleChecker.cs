@@ -1,0 +1,7 @@
+namespace AssetBundleControl.AssetBundlePathChecker
+{
+    public interface IAssetBundleChecker
+    {
+        bool Check();
+    }
+}

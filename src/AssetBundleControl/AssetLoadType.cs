@@ -1,0 +1,9 @@
+namespace AssetBundleControl
+{
+    public enum AssetLoadType
+    {
+        StreamingAssets,
+        PersistentPath,
+        Server
+    }
+}

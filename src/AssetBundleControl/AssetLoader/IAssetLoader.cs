@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace AssetBundleControl.AssetLoader
+{
+    public interface IAssetLoader<T> where T : UnityEngine.Object
+    {
+        T LoadAsset(AssetBundle assetBundle, string assetName);
+    }
+}

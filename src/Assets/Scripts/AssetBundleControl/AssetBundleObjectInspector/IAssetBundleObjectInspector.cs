@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Assets.Scripts.AssetBundleControl.AssetBundleObjectInspector
+{
+    public interface IAssetBundleObjectInspector
+    {
+        IEnumerable<string> GetAssetNames();
+    }
+}

@@ -1,0 +1,7 @@
+namespace GameBehaviour.Pausing
+{
+    internal interface IPauser
+    {
+        void Pause(bool value);
+    }
+}

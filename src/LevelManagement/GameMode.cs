@@ -1,0 +1,9 @@
+namespace LevelManagement
+{
+    public enum GameMode
+    {
+        None,
+        Discovery,
+        Competition
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace LevelManagement.PropertyComputers
+{
+    internal interface IGameLevelPropertiesCalculator
+    {
+        GameLevelProperties Compute(IEnumerable<Level> levels);
+    }
+}

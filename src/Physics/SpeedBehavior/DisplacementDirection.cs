@@ -1,0 +1,8 @@
+namespace Physics.SpeedBehavior
+{
+    public enum DisplacementDirection
+    {
+        Left,
+        Right
+    }
+}

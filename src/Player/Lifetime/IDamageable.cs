@@ -1,0 +1,7 @@
+namespace Player.Lifetime
+{
+    public interface IDamageable
+    {
+        void Damage(int damage);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Player.Lifetime
+{
+    public interface IHealable
+    {
+        void Heal(int amount);
+    }
+}

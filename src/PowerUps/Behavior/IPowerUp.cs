@@ -1,0 +1,5 @@
+namespace PowerUps.Behavior {
+    public interface IPowerUp {
+        void Activate(bool value);
+    }
+}

@@ -1,0 +1,5 @@
+namespace PowerUps.Behavior {
+    public interface IPowerUpReceiver {
+        void ApplyPowerUp(PowerUpEffect effect);
+    }
+}
