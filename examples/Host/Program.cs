@@ -213,10 +213,6 @@ public static partial class Program
 
     private static T Add<T>(GameObject go, params object[] fields) where T : Component => Set(go.AddComponent<T>(), fields);
 
-    // Internal game classes, by the name the scene file gives them.
-    private static void Add(GameObject go, string type, params object[] fields) =>
-        Set(go.AddComponent(typeof(LevelManager).Assembly.GetType(type, true)), fields);
-
     private static T Asset<T>(params object[] fields) where T : ScriptableObject => Set(ScriptableObject.CreateInstance<T>(), fields);
 
     private static T Ui<T>(GameObject parent, string name, params object[] fields) where T : Component => Add<T>(New(name, parent), fields);

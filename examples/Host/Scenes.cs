@@ -31,6 +31,7 @@ using Scoring.LevelScorerControllers;
 using Scoring.Managers;
 using TMPro;
 using UIElements.General.Common;
+using UIElements.General.PauseToggles;
 using UIElements.LevelPicker;
 using UIElements.LoadingScreen;
 using UIElements.Menu_Scene.ButtonControllers;
@@ -72,7 +73,7 @@ public static partial class Program
         Add<AuxAssetLoader>(New("AuxAssetLoader"));
         Add<AssetBundleLoaderFactory>(New("AssetBundleLoaderFactory"), "serverBaseUrl", assetsUrl);
         var downloader = Add<AssetDownloadManager>(New("AssetDownloadManager"), "downloadsDB", downloads);
-        Add(New("GameLevelPropertiesManager"), "LevelManagement.GameLevelPropertiesManager");
+        Add<GameLevelPropertiesManager>(New("GameLevelPropertiesManager"));
         var levelManager = Add<LevelManager>(New("LevelManager"), "levels", levels.ToList(), "mapSceneName", MapScene, "levelSceneName", RunnerScene);
         Add<GameModeManager>(New("GameModeManager"), "levelManager", levelManager, "debug", true);
         Add<PlayerInfoManager>(New("PlayerInfoManager"));
@@ -240,7 +241,7 @@ public static partial class Program
             .Concat(new object[] { "totalScoreText", scoreText, "bestScoreTexts", bestTexts, "bestScoreController", best }).ToArray());
 
         pauseToggle = Ui<Toggle>(canvas, "PauseToggle");
-        Add(pauseToggle.gameObject, "UIElements.General.PauseToggles.BasePauseToggle", "toggle", pauseToggle);
+        Add<BasePauseToggle>(pauseToggle.gameObject, "toggle", pauseToggle);
         holder = New("Pause", canvas);
         pausePanel = New("Panel", holder);
         var pause = Add<PausePanel>(holder, "pauseToggle", pauseToggle, "panel", pausePanel,

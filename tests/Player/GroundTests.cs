@@ -73,9 +73,10 @@ namespace Tests.Player
         public void CsvTerrainInterpolatesAndClampsOutsideTheFile()
         {
             var file = Path.Combine(PersistentDataPath, "profile.csv");
-            File.WriteAllLines(file, new[] { "time,z1,z2,z3,z4", "3,0,0,0,8", "1,4,4,4,4", "" });
+            File.WriteAllLines(file, new[] { "time,z1,z2,z3,z4", "3,0,0,0,8", "1,4,4,4,4", "2,9,9,9,9", "" });
             var reader = CsvTerrainReader.InitFromFile(file);
-            Assert.Equal(new[] { 3f, 3, 3, 5 }, reader.GetTerrainPoints(1.5f));
+            Assert.Equal(new[] { 6.5f, 6.5f, 6.5f, 6.5f }, reader.GetTerrainPoints(1.5f));
+            Assert.Equal(new[] { 9f, 9, 9, 9 }, reader.GetTerrainPoints(2));
             Assert.Equal(new[] { 4f, 4, 4, 4 }, reader.GetTerrainPoints(-2));
             Assert.Equal(new[] { 0f, 0, 0, 8 }, reader.GetTerrainPoints(9));
         }

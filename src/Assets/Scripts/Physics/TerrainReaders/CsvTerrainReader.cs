@@ -75,10 +75,9 @@ namespace Assets.Scripts.Physics.TerrainReaders
                 return EntryToArray(csvEntries.Last());
             }
 
-            // The strict comparisons skip an exact match. A time equal to an inner row's time
-            // therefore interpolates between its neighbours, and the weights still give the same
-            // result only if the data are linear there.
-            CsvEntry firstEntry = csvEntries.Last(x => time - x.Time > 0);
+            // A time equal to an inner row's time takes that row as the first entry, with full
+            // weight.
+            CsvEntry firstEntry = csvEntries.Last(x => time - x.Time >= 0);
             CsvEntry secondEntry = csvEntries.First(x => x.Time - time > 0);
 
             return Interpolate(time, firstEntry, secondEntry);
