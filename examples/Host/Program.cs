@@ -55,6 +55,8 @@ public static partial class Program
         Build("Boot");
         Wait("the loading screen is up", () => scene == LoadingScene, 10);
         Wait("the map is up", () => scene == MapScene, 3000);
+        var properties = GameLevelPropertiesManager.Instance.GameLevelProperties;
+        Say($"level properties: {properties.TotalFrames} frames, first frames {string.Join("/", properties.LevelPKDict.Values)}");
         EngineHost.Step(3);
         if (infoPanel.activeSelf)
         {

@@ -66,8 +66,10 @@ public static partial class Program
 
     private static void BuildBoot()
     {
+        // The last level's frames come straight from the server (through AssetBundleManager), the others from the downloads.
         levels = Bundles.Select((bundle, i) => Asset<Level>("levelIndex", i, "levelName", $"Stage {i + 1}", "frameAssets",
-            Asset<AssetBundleFrameSource>("assetBundleSubpath", bundle, "assetLoadType", AssetLoadType.PersistentPath))).ToArray();
+            Asset<AssetBundleFrameSource>("assetBundleSubpath", bundle,
+                "assetLoadType", i == Bundles.Length - 1 ? AssetLoadType.Server : AssetLoadType.PersistentPath))).ToArray();
         var downloads = Asset<AssetBundleDownloadDB>("serverUrl", assetsUrl,
             "relativeUrlsToDownload", Bundles.SelectMany(bundle => new[] { bundle, bundle + ".manifest" }).ToList());
         Add<AuxAssetLoader>(New("AuxAssetLoader"));

@@ -121,6 +121,24 @@ namespace Tests.Scores
         }
 
         [Fact]
+        public void BestScore_ARunLeftMidReadDoesNotBlockTheNext()
+        {
+            Api();
+            Player("Ana", "Acme");
+            var go = Inactive();
+            var composite = Add<CompositeBestScoreRegister>(go, "scoreRegisters",
+                new List<BaseBestScoreRegister> { Add<DBBestScorerRegister>(go) });
+            Add<ScoringManager>(go, "scoreRegister", composite);
+            go.SetActive(true);
+            Run(composite.GetBestScore(null));
+            var left = Make<BaseBestScoreController>();
+            EngineHost.Step(); // its read waits on the server
+            left.gameObject.SetActive(false); // the player leaves the run
+            var next = Make<BaseBestScoreController>();
+            Assert.True(EngineHost.RunUntil(() => next.IsInitialized));
+        }
+
+        [Fact]
         public void CompeteEndgamePanel_ShowsTheRecordAndUploadsWithTheTypedNames()
         {
             var levels = Make<LevelManager>("mapSceneName", "Map");

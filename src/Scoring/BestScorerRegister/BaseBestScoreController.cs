@@ -41,7 +41,9 @@ namespace Scoring.BestScorerRegister{
                 yield break;
             }
 
-            yield return register.ReadUserScore();
+            // The read runs on the persistent ScoringManager, so leaving the scene mid-read does
+            // not leave the register marked as reading forever.
+            yield return ScoringManager.Instance.StartCoroutine(register.ReadUserScore());
             yield return register.GetBestScore(score => PreviousBestScore = score);
 
             IsInitialized = true;
