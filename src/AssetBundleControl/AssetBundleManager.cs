@@ -43,7 +43,7 @@ namespace AssetBundleControl
                 yield break;
             }
 
-            var request = GetWebRequest(bundleName);
+            using var request = GetWebRequest(bundleName);
 
             if (progress == null)
                 yield return request.SendWebRequest();
@@ -57,6 +57,12 @@ namespace AssetBundleControl
                     progress.Report(request.downloadProgress);
                     yield return wait;
                 }
+            }
+
+            if (request.result != UnityWebRequest.Result.Success)
+            {
+                Debug.LogError($"Failed to download asset bundle '{bundleName}': {request.error}");
+                yield break;
             }
 
             var bundle = DownloadHandlerAssetBundle.GetContent(request);

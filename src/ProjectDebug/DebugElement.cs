@@ -18,9 +18,7 @@ namespace ProjectDebug{
                     return;
                 }
                 
-                // Disables only this component; the GameObject and its other components stay
-                // active.
-                enabled = false;
+                gameObject.SetActive(false);
             }
         }   
     }

@@ -149,7 +149,7 @@ namespace Tests.AssetBundles
             var windows = Path.Combine(content, "StandaloneWindows64");
             var streaming = Path.Combine(EngineHost.StreamingAssetsPath, "StandaloneWindows64");
             var persistent = Path.Combine(EngineHost.PersistentDataPath, "AssetsJuego", "StandaloneWindows64");
-            Copy(windows, streaming, "level1", "Assets:\n- level1_002\n- level1_000\n- level1_003\n- level1_001\n");
+            Copy(windows, streaming, "level1", "Assets:\n- level1_002\n- level1_000\n- level1_003\n- level1_001\nDependencies:\n- shared\n");
             Copy(windows, persistent, "level2");
             var bundles = new List<AssetBundle>();
             foreach (var (bundle, type, path, count) in new[] {
@@ -205,6 +205,8 @@ namespace Tests.AssetBundles
             var textures = manager.LoadAssetsFromBundle<Texture2D>("level2", names);
             Assert.Equal(names, textures.Select(t => t.name));
             Assert.Null(manager.LoadAssetsFromBundle<Texture2D>("level1", names));
+            Assert.True(Run(manager.DownloadAssetBundle("level9"))); // not on the server
+            Assert.False(manager.IsAssetBundleDownloaded("level9"));
 
             var bundle = manager.GetAssetBundle("level2");
             server.Dispose(); // cached: not asked again
@@ -244,6 +246,7 @@ namespace Tests.AssetBundles
             Assert.True(EngineHost.RunUntil(() => text.text == "Could not establish connection. Try again later."));
             Assert.Equal(2, EngineHost.Logs.Count(l => l.Contains("/missing") && l.Contains("Attempt:")));
             Assert.Single(EngineHost.Logs, l => l.Contains("Max attempts reached"));
+            Assert.False(File.Exists(Path.Combine(EngineHost.PersistentDataPath, "AssetsJuego", "StandaloneWindows64", "missing"))); // no error body kept
             Assert.True(EngineHost.RunUntil(() => screen.texture == textures[1])); // the texture cycle goes on
             Assert.False(loaded);
         }

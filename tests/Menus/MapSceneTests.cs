@@ -41,7 +41,7 @@ namespace Tests.Menus
             go.SetActive(false);
             var (category, title) = (New<TextMeshProUGUI>(), New<TextMeshProUGUI>());
             var (extra, background) = (New<Image>(), New<RawImage>());
-            var panel = Add<LevelPanel>(go, ("levelData", db), ("categoryText", category), ("levelName", title),
+            var panel = Add<LevelPanel>(go, ("levelData", db), ("selectedLevel", levels[0]), ("categoryText", category), ("levelName", title),
                 ("locationText", New<TextMeshProUGUI>()), ("levelDescription", New<TextMeshProUGUI>()),
                 ("extraIcon", extra), ("textureBackground", background));
             Add<LevelPanelInputManager>(go, ("panel", panel));

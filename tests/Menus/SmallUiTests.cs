@@ -74,7 +74,7 @@ namespace Tests.Menus
 
             var elements = new[] { New<DebugElement>(), New<DebugElement>(("destroyIfNotDebugging", false)) };
             Step();
-            Assert.True(elements[0] == null && elements[1] != null && !elements[1].enabled);
+            Assert.True(elements[0] == null && elements[1] != null && !elements[1].gameObject.activeSelf);
             IsDebugBuild = true;
             var element = New<DebugElement>();
             Step();
@@ -134,7 +134,9 @@ namespace Tests.Menus
             Assert.True(RunUntil(() => results.Count == 1));
             gate.Set();
             Assert.True(RunUntil(() => results.Count == 2));
-            Assert.Equal(new[] { 42, 7 }, results);
+            runner.StartCoroutine(Task.FromResult(3).RunTask(results.Add)); // already done: only awaited
+            Assert.True(RunUntil(() => results.Count == 3));
+            Assert.Equal(new[] { 42, 7, 3 }, results);
         }
 
         // Finds an update after its first span.

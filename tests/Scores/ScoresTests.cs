@@ -92,7 +92,7 @@ namespace Tests.Scores
             var prefs = Add<PlayerPrefBestScorerRegister>(go);
             var db = Add<DBBestScorerRegister>(go);
             Add<ScoringManager>(go, "scoreRegister",
-                Add<CompositeBestScoreRegister>(go, "scoreRegisters", new List<BaseBestScoreRegister> { prefs, db }));
+                Add<CompositeBestScoreRegister>(go, "scoreRegisters", new List<BaseBestScoreRegister> { prefs, null, db }));
             var (kills, total) = Scorers(go);
             var best = Add<BaseBestScoreController>(go, "levelScorer", total);
             go.SetActive(true);
@@ -105,6 +105,11 @@ namespace Tests.Scores
             kills.AddScore(30);
             Run(best.SaveScore());
             Assert.Equal((60, 60, "Acme"), (PlayerPrefs.GetInt(AnaKey), Top("Ana").Score, Top("Ana").Company));
+
+            prefs.UpdatePlayerContext(new PlayerInfo { Name = "Bo" }); // no record of Bo's yet
+            Run(prefs.ReadUserScore());
+            Run(prefs.SetBestScore(10));
+            Assert.Equal(10, PlayerPrefs.GetInt("Bo_BEST_SCORE_PLAYER_PREF_NAME"));
         }
 
         [Fact]

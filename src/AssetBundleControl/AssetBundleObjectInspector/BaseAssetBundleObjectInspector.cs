@@ -34,7 +34,8 @@ namespace AssetBundleControl.AssetBundleObjectInspector
                 var elementoAssetBundle = line.Contains("- ");
                 if (!elementoAssetBundle)
                 {
-                    continue;
+                    // The asset list ends at the next section, such as the dependencies.
+                    break;
                 }
 
                 var asset = line.Replace("- ", "");

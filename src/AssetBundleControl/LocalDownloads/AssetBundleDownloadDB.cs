@@ -39,7 +39,7 @@ namespace AssetBundleControl.LocalDownloads
             {
                 baseUri = new System.Uri(baseUri, ANDROID);
             }
-            else if (Application.platform == RuntimePlatform.WindowsPlayer)
+            else if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
             {
                 baseUri = new System.Uri(baseUri, WINDOWS);
             }

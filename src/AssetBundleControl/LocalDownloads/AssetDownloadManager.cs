@@ -322,6 +322,8 @@ namespace AssetBundleControl.LocalDownloads
 
                     if (uwr.result != UnityWebRequest.Result.Success)
                     {
+                        // The error body or partial data is not kept as the bundle.
+                        File.Delete(localFilePath);
                         Debug.LogError($"[DownloadFromServer] Failed to download asset bundle '{url}': {uwr.error}. Attempt: {attempts + 1}");
                         attempts++;
                         if (attempts == maxDownloadAttempts)

@@ -45,7 +45,7 @@ namespace DataAccessLayer.Operators
         public IEnumerator SetPlayerScore(int score, string player, string company, Action<bool> callback)
         {
             var row = new PlayerRanking { Player = player, Company = company, Score = score };
-            UnityWebRequest request = UnityWebRequest.Post(apiUrl + "scores", JsonConvert.SerializeObject(row), "application/json");
+            using UnityWebRequest request = UnityWebRequest.Post(apiUrl + "scores", JsonConvert.SerializeObject(row), "application/json");
             yield return request.SendWebRequest();
 
             callback?.Invoke(request.result == UnityWebRequest.Result.Success);

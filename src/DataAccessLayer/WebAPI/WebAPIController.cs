@@ -70,7 +70,7 @@ namespace DataAccessLayer.WebAPI
         {
             while (true)
             {
-                UnityWebRequest request = UnityWebRequest.Get(apiUrl + "status");
+                using UnityWebRequest request = UnityWebRequest.Get(apiUrl + "status");
                 yield return request.SendWebRequest();
                 ConnectionStatus = request.result == UnityWebRequest.Result.Success;
 

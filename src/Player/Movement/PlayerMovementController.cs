@@ -65,9 +65,10 @@ namespace Player.Movement {
         }
 
         private void OnEnable() {
-            // Adds a new lambda on every enable, and it can never be removed.
-            damageable.OnKill += (_, _) => enabled = false;
+            damageable.OnKill += OnKilled;
         }
+
+        private void OnKilled(object sender, System.EventArgs e) => enabled = false;
 
         void OnTriggerEnter2D(Collider2D collision) {
             CheckIfGroundHit(collision);
@@ -95,6 +96,7 @@ namespace Player.Movement {
         }
 
         private void OnDisable() {
+            damageable.OnKill -= OnKilled;
             if (DelayGroundedCoroutine != null) {
                 StopCoroutine(DelayGroundedCoroutine);
                 DelayGroundedCoroutine = null;

@@ -19,8 +19,8 @@ namespace Scoring.BestScorerRegister {
         /// Derived from the children rather than from the base field. An empty list therefore
         /// counts as initialized and without error.
         /// </summary>
-        public override bool IsInitialized => scoreRegisters.All(x => x.IsInitialized);
-        public override bool InitializationError => scoreRegisters.Any(x => x.InitializationError);
+        public override bool IsInitialized => scoreRegisters.All(x => x == null || x.IsInitialized);
+        public override bool InitializationError => scoreRegisters.Any(x => x != null && x.InitializationError);
 
         private void Start() {
             StartCoroutine(ReadUserScore());
@@ -35,9 +35,8 @@ namespace Scoring.BestScorerRegister {
             }
 
             int highest = 0;
-            // Unlike the read loop, this loop has no null check, so a null entry in the list
-            // throws here.
             foreach (var register in scoreRegisters) {
+                if (register == null) continue;
                 yield return register.GetBestScore(score => {
                     // With children reporting 120 and 95 the composite best is 120, and all values
                     // at or below 0 give 0.
@@ -46,7 +45,7 @@ namespace Scoring.BestScorerRegister {
             }
 
             BestScore = highest;
-            InitializationError = scoreRegisters.Any(x => x.InitializationError);
+            InitializationError = scoreRegisters.Any(x => x != null && x.InitializationError);
         }
 
 

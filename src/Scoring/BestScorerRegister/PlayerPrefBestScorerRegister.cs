@@ -14,13 +14,14 @@ namespace Scoring.BestScorerRegister {
             // Yields once so the read behaves as asynchronous like the other registers.
             yield return null;
             string key = PlayerInfo.Name + "_" + BEST_SCORE_PLAYER_PREF_NAME;
-            // When no key exists, BestScore keeps its current value instead of being reset to 0.
+            // When no key exists, the player has no record yet and the best is 0.
             if (PlayerPrefs.HasKey(key)) {
                 var playerPrefsBestScore = PlayerPrefs.GetInt(key);
                 if (IsDebug) Debug.Log($"{name} - Previous best score found: {playerPrefsBestScore}");
                 BestScore = playerPrefsBestScore;
             }
             else {
+                BestScore = 0;
                 if (IsDebug) Debug.Log($"{name} - No previous best score found");
             }
 

@@ -6,17 +6,13 @@ namespace Scoring.LevelScorerControllers{
     public class MergedLevelScorer : BaseMonoLevelScorer {
         [SerializeField] private List<BaseMonoLevelScorer> levelScorers;
 
-        /// <summary>
-        /// Subscribes on enable but unsubscribes only on destroy, so each disable and re-enable
-        /// adds another handler to every child.
-        /// </summary>
         private void OnEnable() {
             foreach (var levelScorer in levelScorers) {
                 levelScorer.OnScoreUpdated += UpdateScore;
             }
         }
 
-        private void OnDestroy() {
+        private void OnDisable() {
             foreach (var levelScorer in levelScorers) {
                 levelScorer.OnScoreUpdated -= UpdateScore;
             }

@@ -85,8 +85,9 @@ namespace UIElements.LevelPicker
 
 		public void Start()
 		{
-			// Reset to -1 first, because a serialized 0 would equal the 0 assigned next and skip
-			// the first display.
+			// Reset to -1 and null first, because a serialized 0 or first level would equal the
+			// ones assigned next and skip the first display.
+			selectedLevel = null;
 			selectedLevelIndex = -1; // Esto es para que cuando se seleccione el primero , si en editor esta el valor de la clase en 0 motrara el indice 0 la descripcion
 			SelectedLevelIndex = 0;
 		}

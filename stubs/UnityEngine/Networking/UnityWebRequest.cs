@@ -87,6 +87,8 @@ namespace UnityEngine.Networking
                         Interlocked.Add(ref received, n);
                     }
                 }
+                // As in Unity, the handler gets the body of an error response too.
+                downloadHandler?.Receive(body.ToArray());
                 if (responseCode >= 400)
                 {
                     result = Result.ProtocolError;
@@ -94,7 +96,6 @@ namespace UnityEngine.Networking
                 }
                 else
                 {
-                    downloadHandler?.Receive(body.ToArray());
                     result = Result.Success;
                 }
             }
@@ -145,7 +146,7 @@ namespace UnityEngine.Networking
         public UploadHandlerRaw(byte[] data) => this.data = data;
     }
 
-    // Gets the body of a successful response.
+    // Gets the body of the response.
     public abstract class DownloadHandler : IDisposable
     {
         protected byte[] body;

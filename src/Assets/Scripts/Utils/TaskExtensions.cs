@@ -12,9 +12,9 @@ namespace Assets.Scripts.Utils
     {
         public static IEnumerator RunTask<T>(this Task<T> task, Action<T> callback)
         {
-            // A task that was never started is started here; an already running task is only
+            // A task that was never started is started here; one already started or done is only
             // awaited.
-            if (task.Status != TaskStatus.Running)
+            if (task.Status == TaskStatus.Created)
                 task.Start();
             yield return new WaitUntil(() => task.IsCompleted);
 
@@ -24,13 +24,13 @@ namespace Assets.Scripts.Utils
         }
         public static IEnumerator RunTask<T>(this Task<T> task)
         {
-            if (task.Status != TaskStatus.Running)
+            if (task.Status == TaskStatus.Created)
                 task.Start();
             yield return new WaitUntil(() => task.IsCompleted);
         }
         public static IEnumerator RunTask(this Task task)
         {
-            if (task.Status != TaskStatus.Running)
+            if (task.Status == TaskStatus.Created)
                 task.Start();
             yield return new WaitUntil(() => task.IsCompleted);
         }

@@ -26,11 +26,11 @@ namespace Assets.Scripts.DataAccessLayer.WebAPI
             // Builds "?player=x&skip=s&limit=l", or "?skip=s&limit=l" without a player.
             // UriBuilder's setter drops a leading "?", and the getter returns one, so each +=
             // keeps a single "?".
-            builder.Query += player != "" ? $"?player={player}&" : "?";
+            builder.Query += player != "" ? $"?player={Uri.EscapeDataString(player)}&" : "?";
             builder.Query += $"skip={skip}";
             builder.Query += $"&limit={limit}";
 
-            UnityWebRequest request = UnityWebRequest.Get(builder.Uri);
+            using UnityWebRequest request = UnityWebRequest.Get(builder.Uri);
             yield return request.SendWebRequest();
 
             if (request.result != UnityWebRequest.Result.Success)

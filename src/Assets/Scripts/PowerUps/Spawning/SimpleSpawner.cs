@@ -60,9 +60,9 @@ namespace Assets.Scripts.PowerUps.Spawning
         private void IncrementLevelCounter(object o, Level level)
         {
             levelCounter++;
-            // With spawnRate 2, spawns happen on the 2nd, 4th, 6th change. A spawnRate of 0,
-            // allowed by the range, makes the modulo throw DivideByZeroException.
-            if (levelCounter % spawnRate == 0)
+            // With spawnRate 2, spawns happen on the 2nd, 4th, 6th change; a spawnRate of 0
+            // spawns nothing.
+            if (spawnRate > 0 && levelCounter % spawnRate == 0)
             {
                 StartCoroutine(SpawnPowerUpAfterDelay());
             }

@@ -24,10 +24,16 @@ namespace UIElements.Menu_Scene.Common.Old
             }
             else
             {
-                // The lambda is never removed and stays attached to the manager.
-                EnvironmentAssetsManager.Instance.OnLoaded += (object e, EventArgs args) => LaunchEvents();
+                EnvironmentAssetsManager.Instance.OnLoaded += OnEnvironmentLoaded;
             }
         }
+
+        private void OnDestroy()
+        {
+            if (EnvironmentAssetsManager.Instance != null) EnvironmentAssetsManager.Instance.OnLoaded -= OnEnvironmentLoaded;
+        }
+
+        private void OnEnvironmentLoaded(object e, EventArgs args) => LaunchEvents();
 
         private void LaunchEvents()
         {
