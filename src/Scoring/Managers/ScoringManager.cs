@@ -66,10 +66,10 @@ namespace Scoring.Managers
 				 gameObject != null;
 				 gameObject = gameObject.transform.parent.gameObject)
 			{
-				var ConstantVelocity = gameObject.GetComponent<ConstantRigidBodyVelocityEnemyMovement>();
-				if (ConstantVelocity != null)
+				var constantVelocity = gameObject.GetComponent<ConstantRigidBodyVelocityEnemyMovement>();
+				if (constantVelocity != null)
 				{
-					return ConstantVelocity.Direction;
+					return constantVelocity.Direction;
 				}
 				else if (gameObject.transform.parent == null)
 				{

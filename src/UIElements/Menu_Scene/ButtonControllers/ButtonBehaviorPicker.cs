@@ -13,7 +13,7 @@ namespace UIElements.Menu_Scene.ButtonControllers
 		[SerializeField]
 		private BehaviorEnvironment editorEnvironment;
 
-		private BehaviorEnvironment CurrentEnvironment;
+		private BehaviorEnvironment currentEnvironment;
 
 		[Header("Behavior Controllers")]
 		[SerializeField]
@@ -23,12 +23,12 @@ namespace UIElements.Menu_Scene.ButtonControllers
 
 		private void Start()
 		{
-			CurrentEnvironment = EnvironmentFuncs.GetCurrentEnvironment();
+			currentEnvironment = EnvironmentFuncs.GetCurrentEnvironment();
 
 			// Both controllers are always called, so the one that does not match is explicitly
 			// told false.
-			touchableEnvironmentController.Enable(CurrentEnvironment == BehaviorEnvironment.Touchable);
-			pointableEnvironmentController.Enable(CurrentEnvironment == BehaviorEnvironment.Pointable);
+			touchableEnvironmentController.Enable(currentEnvironment == BehaviorEnvironment.Touchable);
+			pointableEnvironmentController.Enable(currentEnvironment == BehaviorEnvironment.Pointable);
 		}
 
 		private void OnDestroy()
