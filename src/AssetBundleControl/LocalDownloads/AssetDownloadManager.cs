@@ -246,7 +246,7 @@ namespace AssetBundleControl.LocalDownloads
             IsDownloading = false;
         }
 
-        private System.Collections.IEnumerator CheckAndDownloadAssetBundle(string url)
+        private IEnumerator CheckAndDownloadAssetBundle(string url)
         {
             string localFilePath = GetLocalFilepath(url);
             if (debug)

@@ -47,13 +47,7 @@ namespace LevelManagement.LevelStory
 
         public LevelDescriptionInfo GetLevelInfo(Level level)
         {
-            var info = GetInfo(level);
-            if (info != null)
-            {
-                return info;
-            }
-
-            return null;
+            return GetInfo(level);
         }
 
         /// <summary>

@@ -24,7 +24,7 @@ namespace LevelManagement.PropertyComputers
             foreach (Level l in levels)
             {
                 levelPKDict[l] = count;
-                count += l.FrameAssets!.GetNumberOFItems();
+                count += l.FrameAssets.GetNumberOFItems();
             }
             return levelPKDict;
         }
@@ -32,7 +32,7 @@ namespace LevelManagement.PropertyComputers
         private int ComputeTotalFrames(IEnumerable<Level> levels)
         {
             // Same sum as the final offset; 10+20+5 gives 35.
-            return levels.Select(l => l.FrameAssets!.GetNumberOFItems()).Sum();
+            return levels.Select(l => l.FrameAssets.GetNumberOFItems()).Sum();
         }
     }
 }

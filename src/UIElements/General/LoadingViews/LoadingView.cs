@@ -65,8 +65,7 @@ namespace UIElements.General.LoadingViews
 
 		protected T InstantiateNewItem()
 		{
-			var instance = Instantiate(itemPrefab, contentTransform);
-			return instance;
+			return Instantiate(itemPrefab, contentTransform);
 		}
 
 		private void OnLoadedDataCallback(IEnumerable<T> loadedItems)
